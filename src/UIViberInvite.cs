@@ -1,0 +1,173 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIViberInvite : MonoBehaviour
+{
+	public UIGrid grid;
+
+	public UIPanel clip;
+
+	public UIInviteView viewSource;
+
+	public UICheckbox checkAll;
+
+	public UILabel search;
+
+	public GameObject empty;
+
+	private Vector3 clipPos;
+
+	private Vector4 clipRange;
+
+	private bool wasBanner;
+
+	private List<UIInviteView> friends = new List<UIInviteView>();
+
+	private void Awake()
+	{
+		this.clipPos = this.clip.transform.position;
+		this.clipRange = this.clip.clipRange;
+	}
+
+	private void OnEnable()
+	{
+		// The banner's state is kept so OnDisable shows it again only if it was there before.
+		this.wasBanner = AdMobFENNEREL.haveBanner;
+		AdMobFENNEREL.HideBanner();
+		this.search.text = "Search more friends";
+		this.checkAll.isChecked = false;
+		// Friends may load after this screen opens; the event redraws the grid then.
+		Viber.FriendsLoaded += new Action(this.FriendsWasLoadedNow);
+		this.RenderFriends();
+	}
+
+	private void OnDisable()
+	{
+		if (this.wasBanner)
+		{
+			AdMobFENNEREL.ShowBanner();
+		}
+		Viber.FriendsLoaded -= new Action(this.FriendsWasLoadedNow);
+	}
+
+	private void RenderFriends()
+	{
+		// The list is emptied even when friends are not loaded, so search then matches nothing.
+		this.friends.Clear();
+		if (Viber.IsFriendLoaded)
+		{
+			this.empty.SetActive(false);
+			this.FillFriendGrid();
+		}
+		else
+		{
+			this.empty.SetActive(true);
+		}
+	}
+
+	private void FriendsWasLoadedNow()
+	{
+		this.RenderFriends();
+	}
+
+	private bool CheckSendTimeout(string id)
+	{
+		// The saved value is parsed as DateTime ticks in UTC.
+		string key = "inv_" + id;
+		if (!PlayerPrefs.HasKey(key))
+		{
+			return true;
+		}
+		TimeSpan timeSpan = DateTime.UtcNow - new DateTime(long.Parse(PlayerPrefs.GetString(key, "0")));
+		// A friend can be shown again once more than 1440 minutes, one day, have passed; the old
+		// key is then deleted.
+		if (timeSpan.TotalMinutes > 1440.0)
+		{
+			PlayerPrefs.DeleteKey(key);
+			return true;
+		}
+		return false;
+	}
+
+	private void FillFriendGrid()
+	{
+		this.grid.transform.Clear();
+		foreach (ViberUserInfo current in Viber.Friends)
+		{
+			// Only friends who do not yet have the app, and are past the wait period, are listed.
+			if (!current.AppInstalled)
+			{
+				if (this.CheckSendTimeout(current.RealId))
+				{
+					UIInviteView uIInviteView = this.viewSource.Clone<UIInviteView>();
+					uIInviteView.info = current;
+					uIInviteView.gameObject.name = current.Name;
+					uIInviteView.transform.parent = this.grid.transform;
+					uIInviteView.transform.localPosition = Vector3.zero;
+					uIInviteView.transform.localScale = Vector3.one;
+					uIInviteView.transform.localRotation = Quaternion.identity;
+					uIInviteView.UpdateItem();
+					if (this.friends != null && uIInviteView != null)
+					{
+						this.friends.Add(uIInviteView);
+					}
+				}
+			}
+		}
+		this.grid.Reposition();
+		// The clip panel is moved back to where it was in Awake so the list starts at the top.
+		this.clip.transform.position = this.clipPos;
+		this.clip.clipRange = this.clipRange;
+		this.grid.repositionNow = true;
+	}
+
+	public void Invite()
+	{
+	}
+
+	public void CheckAll(bool v)
+	{
+	}
+
+	private void RepositionGrid()
+	{
+	}
+
+	private IEnumerator C_RepositionGrid()
+	{
+		yield return null;
+		this.grid.Reposition();
+		yield break;
+	}
+
+	public void OnSearchChange(string searchString)
+	{
+		foreach (UIInviteView current in this.friends)
+		{
+			// An empty search shows everyone; otherwise names are matched as substrings, ignoring
+			// case.
+			if (string.IsNullOrEmpty(searchString))
+			{
+				current.gameObject.SetActive(true);
+			}
+			else if (current.info.Name.ToLower().Contains(searchString.ToLower()))
+			{
+				current.gameObject.SetActive(true);
+			}
+			else
+			{
+				current.gameObject.SetActive(false);
+			}
+		}
+		this.grid.Reposition();
+		this.clip.transform.position = this.clipPos;
+		this.clip.clipRange = this.clipRange;
+	}
+
+	public void Close()
+	{
+		UI.instance.HideInvite();
+	}
+}
