@@ -116,7 +116,7 @@ public class GSCharacter : MonoBehaviour
 		mslef.materials = mats.ToArray();
 
 		if(isShadow) {
-			if(Quality.Level == QualityLevel.Low) {
+			if(Quality.Level == QualityLevels.Bad) {
 				Shader shader = Shader.Find("Unlit/Texture");
 				List<Material> mmats = new List<Material>();
 				for(int l = 0; l < mats.Count; l++) {

@@ -99,9 +99,7 @@ public class LevelInfo
 		{
 			if (value && !GSApp.UserProfile.FindLevel(this.scene))
 			{
-				// Uses the cached _results field, which is null unless results has already been
-				// read.
-				GSApp.UserProfile.AddLevel(this._results);
+				GSApp.UserProfile.AddLevel(this.results);
 			}
 		}
 	}

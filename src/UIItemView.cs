@@ -51,9 +51,7 @@ public class UIItemView : MonoBehaviour {
 		if(item.CanSell())
 			UI.instance.Quest(string.Empty, Localizator.Get(LocalizatorStrings.SellItemRequest), () => {
 				
-				// Selling credits the full price while the label shows half, so keep the two in
-				// step if either one changes.
-				GSApp.Moneys += item.price;
+				GSApp.Moneys += item.BackPrice;
 				item.IsBought = false;
 				
 				SendMessageUpwards("ItemChanged", SendMessageOptions.DontRequireReceiver);

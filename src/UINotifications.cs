@@ -53,10 +53,10 @@ public class UINotifications : MonoBehaviour
         // Deleted from the controller before the row goes, so the list stays removed after a
         // reload.
         NotificationController.Delete(view.notification.id);
+        // Detached first: Destroy takes effect at frame end and childCount must not count the row.
+        view.transform.parent = null;
         Destroy(view.gameObject);
         Grid.Reposition();
-        // Destroy takes effect at frame end, so childCount here still counts the removed row and
-        // the empty hint does not appear for the last one.
         Empty.SetActive(Grid.transform.childCount == 0);
     }
 

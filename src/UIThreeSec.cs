@@ -120,8 +120,7 @@ public class UIThreeSec : MonoBehaviour
 			_transform.localScale = Vector3.one * Mathf.Lerp(start, end, time / dur);
 			yield return null;
 		}
-		// The final alpha is not multiplied by the resting alpha, unlike the frames of the loop.
-		glow.alpha = Mathf.Lerp(start, end, 1f);
+		glow.alpha = Mathf.Lerp(start * defaulfAlpha, end * defaulfAlpha, 1f);
 		glow.transform.localScale = defaultScale * Mathf.Lerp(start, end, 1f);
 	}
 }

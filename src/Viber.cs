@@ -5,7 +5,7 @@ using System.Text;
 using Vellatix;
 using UnityEngine;
 
-public class Viber : ISocialGameNetwork
+public class Viber : ISocialGameNetwork, ISocialNetwork
 {
     public const string SERVER = "https://apps.viber.com";
     const string _fbGraphURI = "https://graph.facebook.com/v2.2";
@@ -282,12 +282,11 @@ public class Viber : ISocialGameNetwork
         {
             if (id.StartsWith("V:"))
             { 
-                // User is null until the profile request succeeds, so this reads User only after
-                // confirming a profile exists.
-                if (User.Id == id && !string.IsNullOrEmpty(User.AvatarURI))
+                // User and FriendsIds stay null until the first login, so both are checked first.
+                if (User != null && User.Id == id && !string.IsNullOrEmpty(User.AvatarURI))
                     Server.GetMaterial(tex, string.Format(_vbPathAvatar, User.AvatarURI), true);
                 else
-                if (FriendsIds.Contains(id))
+                if (FriendsIds != null && FriendsIds.Contains(id))
                  {
                     var fr = Friends.Find(x => x.Id == id);
                     if (fr != null)

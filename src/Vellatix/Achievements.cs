@@ -18,9 +18,7 @@ namespace Vellatix
 		{
 			if (PackageIndex < ProductInfo.Instance.packages.Length) 
 			{
-				// The passed count is compared with the level count of package 0, not of this
-				// package, so packages of other sizes never match.
-				if (ProductInfo.Instance.packages[PackageIndex].PassedLevel == ProductInfo.Instance.packages[0].levels.Length)
+				if (ProductInfo.Instance.packages[PackageIndex].PassedLevel == ProductInfo.Instance.packages[PackageIndex].levels.Length)
 				{
 					foreach (LevelInfo levelInfo in ProductInfo.Instance.packages[PackageIndex].levels)
 					{
@@ -84,9 +82,8 @@ namespace Vellatix
 		{
 			if (PackageIndex < ProductInfo.Instance.packages.Length)
 			{
-                // Same comparison against package 0's level count as the clear-victory variant,
-                // without the per-level check.
-                return ProductInfo.Instance.packages[PackageIndex].PassedLevel == ProductInfo.Instance.packages[0].levels.Length;
+                // Same comparison as the clear-victory variant, without the per-level check.
+                return ProductInfo.Instance.packages[PackageIndex].PassedLevel == ProductInfo.Instance.packages[PackageIndex].levels.Length;
 			}
 			else
 			{

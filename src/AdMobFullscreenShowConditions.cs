@@ -1,0 +1,7 @@
+public enum AdMobFullscreenShowConditions
+{
+	ForceShow,
+	GotFocus,
+	LevelFinish,
+	GarredexAdsFail
+}

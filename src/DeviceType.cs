@@ -1,0 +1,9 @@
+public enum DeviceType
+{
+	Unknown,
+	iOS,
+	iOSRetina,
+	iOSTablet,
+	Android,
+	AndroidTablet
+}

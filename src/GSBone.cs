@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GSBone : MonoBehaviour
+{
+	public GSRagdoll ragdoll;
+
+	private void OnCollisionEnter(Collision collision)
+	{
+		ragdoll.OnBoneCollision(collision);
+	}
+}

@@ -1,0 +1,8 @@
+public interface IGSInput
+{
+	bool IsThrottlePressed();
+	bool IsBrakePressed();
+	bool IsJumpPressed();
+	bool IsTiltLeftPressed();
+	bool IsTiltRightPressed();
+}

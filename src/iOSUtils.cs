@@ -1,0 +1,7 @@
+public static class iOSUtils
+{
+	public static bool IsAdSupport
+	{
+		get { return true; }
+	}
+}
