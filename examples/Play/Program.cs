@@ -14,22 +14,30 @@ public static class Program
 		string line;
 		while (!Host.Quitting && (line = Console.ReadLine()) != null)
 		{
-			line = line.Trim();
-			if (line.Length == 0)
-				continue;
-			Console.WriteLine("> " + line);
-			if (line == "quit")
+			if (line.Trim() == "quit")
 				break;
-			string error = Run(line.Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries));
-			if (error != null)
-			{
-				Console.WriteLine("error: " + error);
-				continue;
-			}
-			Host.Frame();
-			Show();
+			Execute(line);
 		}
 		PlayerPrefs.Save();
+	}
+
+	/// <summary>
+	/// One command as a player types it: runs it, then a frame, then prints what the screen shows.
+	/// </summary>
+	public static void Execute(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0)
+			return;
+		Console.WriteLine("> " + line);
+		string error = Run(line.Split(new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries));
+		if (error != null)
+		{
+			Console.WriteLine("error: " + error);
+			return;
+		}
+		Host.Frame();
+		Show();
 	}
 
 	private static string Run(string[] words)
@@ -43,10 +51,12 @@ public static class Program
 				GameObject target = Find(path);
 				if (target == null)
 					return "no object at '" + path + "'";
+				if (!target.activeInHierarchy)
+					return "'" + path + "' is not active";
 				if (words[0] == "press" || words[0] == "release")
 					target.SendMessage("OnPress", words[0] == "press");
 				else if (words.Length > 3)
-					target.SendMessage(words[2], words[3]);
+					target.SendMessage(words[2], Find(words[3]) != null ? (object)Find(words[3]) : words[3]);
 				else
 					target.SendMessage(words.Length > 2 ? words[2] : "OnClick");
 				return null;

@@ -42,6 +42,11 @@ namespace UnityEngine
 					Message(b, "Start");
 				}
 			}
+			foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+			{
+				if (!body.isKinematic)
+					body.transform.position += body.velocity * Time.deltaTime;
+			}
 			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray())
 			{

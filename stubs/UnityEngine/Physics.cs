@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's physics: bodies and colliders hold values; there is no physics world, so casts find nothing.
+// Stand-in for the Unity engine's physics: bodies and colliders hold values and bodies move by their velocity (Host.Frame); there is no physics world, so casts find nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
