@@ -88,7 +88,7 @@ public static class Program
 	/// The object at a '/'-separated path of names below the UI root; name[i] is the i-th child of
 	/// that name.
 	/// </summary>
-	private static GameObject Find(string path)
+	public static GameObject Find(string path)
 	{
 		if (!UI.instance)
 			return null;
