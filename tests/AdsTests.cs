@@ -38,15 +38,6 @@ public class AdsTests : GameTest, IDisposable
 		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo(name);
 	}
 
-	private static string Printed(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		action();
-		Console.SetOut(console);
-		return printed.ToString();
-	}
 
 	private string Resume(int times)
 	{
@@ -124,7 +115,7 @@ public class AdsTests : GameTest, IDisposable
 	}
 
 	// The next full-screen ad: the stand-in that printed it, then the reported network and country.
-	private static string Show()
+	private string Show()
 	{
 		string printed = Printed(() => FullScreenAds.showFullScreen(FullScreenAds.FOCUS_AD));
 		return Regex.Match(printed, "(\\w+) interstitial").Groups[1].Value + " " + Regex.Match(printed, "GA ad: (.*)").Groups[1].Value.Trim();

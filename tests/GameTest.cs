@@ -50,15 +50,26 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected string Play(params string[] commands)
 	{
-		int from = output.GetStringBuilder().Length;
-		if (!started)
+		return Printed(() =>
 		{
-			started = true;
-			Scenes.Start();
-			Host.Frame();
-		}
-		foreach (string command in commands)
-			Program.Execute(command);
+			if (!started)
+			{
+				started = true;
+				Scenes.Start();
+				Host.Frame();
+			}
+			foreach (string command in commands)
+				Program.Execute(command);
+		});
+	}
+
+	/// <summary>
+	/// What the game printed while the action ran.
+	/// </summary>
+	protected string Printed(Action action)
+	{
+		int from = output.GetStringBuilder().Length;
+		action();
 		return output.ToString().Substring(from);
 	}
 

@@ -218,13 +218,12 @@ public class RideTests : GameTest
 		Assert.Equal(1, Count(said, "GA achievement: ClearCompletePackage0"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AchievementClearCompletePackage0"));
 
-		TextWriter was = Console.Out;
-		StringWriter social = new StringWriter();
-		Console.SetOut(social);
-		for (int i = 0; i < 2; i++)
-			((Facebook)Facebook.Create()).Invite("1");
-		Console.SetOut(was);
-		Assert.Equal(1, Count(social.ToString(), "GA achievement: InviteFriend"));
+		string social = Printed(() =>
+		{
+			for (int i = 0; i < 2; i++)
+				((Facebook)Facebook.Create()).Invite("1");
+		});
+		Assert.Equal(1, Count(social, "GA achievement: InviteFriend"));
 	}
 
 	[Fact]

@@ -17,16 +17,6 @@ public class ShopTests : GameTest
 		return Play(commands);
 	}
 
-	// What the game printed while the action ran, for what happens outside a typed command.
-	private static string Log(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		action();
-		Console.SetOut(console);
-		return log.ToString();
-	}
 
 	private static GooglePurchase Bought(string id)
 	{
@@ -58,12 +48,12 @@ public class ShopTests : GameTest
 		GSApp.Moneys = 250;
 		Assert.Equal("250", Label("inapp/moneysLabel"));
 
-		Assert.DoesNotContain("GoogleIAB", Log(() => views[1].SendMessage("Buy")));
+		Assert.DoesNotContain("GoogleIAB", Printed(() => views[1].SendMessage("Buy")));
 		Assert.Equal("Purchases is not available on your system", UI.instance.message.text.text);
 		Play("click message Ok");
 		GoogleIABManager.RaiseBillingSupported();
 		views = UI.instance.inapp.grid.GetComponentsInChildren<UIInappView>();
-		Assert.Contains("GoogleIAB.purchaseProduct coins.medium", Log(() => views[1].SendMessage("Buy")));
+		Assert.Contains("GoogleIAB.purchaseProduct coins.medium", Printed(() => views[1].SendMessage("Buy")));
 		Assert.Equal("inapp", Current);
 	}
 
@@ -73,7 +63,7 @@ public class ShopTests : GameTest
 		Menu("click menu GetMoreCoins");
 		GoogleIABManager.RaiseBillingSupported();
 		Assert.Contains("GoogleIAB.queryInventory pack.hills, pack.canyon, pack.all, pack.all.offer, coins.starter", Play("wait 1.1"));
-		Assert.Contains("GoogleIAB.consumeProduct coins.medium", Log(() => GoogleIABManager.RaisePurchaseSucceeded(Bought("coins.medium"))));
+		Assert.Contains("GoogleIAB.consumeProduct coins.medium", Printed(() => GoogleIABManager.RaisePurchaseSucceeded(Bought("coins.medium"))));
 		Assert.Equal(0, GSApp.Moneys);
 		GoogleIABManager.RaiseConsumePurchaseSucceeded(Bought("coins.medium"));
 		Assert.Equal(12500, GSApp.Moneys);
@@ -108,7 +98,7 @@ public class ShopTests : GameTest
 
 		GSApp.UserProfile.AddPurchase("pack.hills");
 		List<GooglePurchase> owned = new List<GooglePurchase> { Bought("pack.hills"), Bought("pack.canyon"), Bought("coins.small") };
-		string log = Log(() => GoogleIABManager.RaiseQueryInventorySucceeded(owned, new List<GoogleSkuInfo>()));
+		string log = Printed(() => GoogleIABManager.RaiseQueryInventorySucceeded(owned, new List<GoogleSkuInfo>()));
 		Assert.Equal(2000 + 5000, GSApp.Moneys);
 		Assert.Contains("GoogleIAB.consumeProduct coins.small", log);
 		Assert.True(ProductInfo.Instance.GetPackage("pack.canyon").IsBought);

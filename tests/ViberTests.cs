@@ -199,6 +199,7 @@ public class ViberTests : GameTest
 	[Fact]
 	public void AvatarsShowViberPhotosForGuestsAndFriendsButNoneForOtherNetworks()
 	{
+		// As in a new process: Social's Viber lives on across tests.
 		typeof(Viber).GetProperty("User").SetValue(Social.Viber, null);
 		typeof(Viber).GetProperty("FriendsIds").SetValue(null, null);
 		Device("viber-token-boris", null);
@@ -233,14 +234,10 @@ public class ViberTests : GameTest
 	{
 		Play("wait 3", "click viberConnect Guest");
 		Assert.True(Shown("menu/facebookLikeMoney") && Shown("menu/facebookInviteMoney"));
-		TextWriter game = Console.Out;
-		StringWriter opened = new StringWriter();
-		Console.SetOut(opened);
-		Facebook.Create().Like();
-		Console.SetOut(game);
+		string opened = Printed(Facebook.Create().Like);
 		((Facebook)Facebook.Create()).Invite("100000000000102");
 		Play("wait 1");
-		Assert.StartsWith("OpenURL http://m.facebook.com/", opened.ToString());
+		Assert.StartsWith("OpenURL http://m.facebook.com/", opened);
 		Assert.Equal(1, PlayerPrefs.GetInt("AchievementInviteFriend"));
 		Assert.False(Shown("menu/facebookLikeMoney") || Shown("menu/facebookInviteMoney"));
 	}
