@@ -86,7 +86,7 @@ public static class Program
 
 	/// <summary>
 	/// The object at a '/'-separated path of names below the UI root; name[i] is the i-th child of
-	/// that name.
+	/// that name, [i] the i-th child.
 	/// </summary>
 	public static GameObject Find(string path)
 	{
@@ -107,7 +107,7 @@ public static class Program
 			Transform found = null;
 			foreach (Transform child in current)
 			{
-				if (child.name == name && index-- == 0)
+				if ((name.Length == 0 || child.name == name) && index-- == 0)
 				{
 					found = child;
 					break;
