@@ -11,7 +11,7 @@ using System.Threading;
 
 /// <summary>
 /// Serves every request from the seed data in ServerData/, loaded once; notification confirmations
-/// and Viber invites change the loaded state.
+/// change the loaded state.
 /// </summary>
 public class StubServer : IDisposable
 {
@@ -29,7 +29,6 @@ public class StubServer : IDisposable
 	private JsonObject ads;
 	private JsonObject viberPeople;
 	private Dictionary<string, JsonObject> viberAccounts = new Dictionary<string, JsonObject>();
-	private Dictionary<string, HashSet<string>> invites = new Dictionary<string, HashSet<string>>();
 	private List<JsonObject> facebookAccounts = new List<JsonObject>();
 	private Dictionary<string, string> adHost = new Dictionary<string, string>();
 
@@ -361,9 +360,6 @@ public class StubServer : IDisposable
 		}
 		string id = (string)account["id"];
 		var contacts = account["contacts"].AsArray().Select(c => (string)c).ToList();
-		HashSet<string> invited;
-		if (!invites.TryGetValue(id, out invited))
-			invites[id] = invited = new HashSet<string>();
 
 		reply["status"] = 0;
 		if (method == "get_profile")
@@ -381,7 +377,6 @@ public class StubServer : IDisposable
 				entry["Name"] = (string)viberPeople[contact]["Name"];
 				entry["Photo"] = (string)viberPeople[contact]["Photo"];
 				entry["Has"] = players.ContainsKey("V:" + contact);
-				entry["Invited"] = invited.Contains(contact);
 				book[contact] = entry;
 			}
 			reply["AppAddressBook"] = book;
@@ -391,8 +386,6 @@ public class StubServer : IDisposable
 			string dest = (string)body["dest"];
 			if (!contacts.Contains(dest) || viberPeople[dest]["Invitable"] != null && !(bool)viberPeople[dest]["Invitable"])
 				reply["status"] = 12;
-			else
-				invited.Add(dest);
 		}
 		else if (method != "on_active_user")
 		{
