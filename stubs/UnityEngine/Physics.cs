@@ -66,7 +66,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Vector3 impactForceSum;
 
 		public GameObject gameObject

@@ -59,11 +59,6 @@ namespace UnityEngine
 			get { return children.Count; }
 		}
 
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		// A child by name, or a '/'-separated path of names below this one; inactive ones too.
 		public Transform Find(string name)
 		{
@@ -89,11 +84,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentT == null ? 0 : parentT.children.IndexOf(this);
 		}
 
 		public void SetSiblingIndex(int index)
