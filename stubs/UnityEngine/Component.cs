@@ -116,24 +116,9 @@ namespace UnityEngine
 			owner.SendMessage(methodName, value, options);
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			owner.SendMessageUpwards(methodName);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			owner.SendMessageUpwards(methodName, value);
-		}
-
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
 		{
 			owner.SendMessageUpwards(methodName, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
 		}
 
 		public void BroadcastMessage(string methodName)
@@ -141,19 +126,9 @@ namespace UnityEngine
 			owner.BroadcastMessage(methodName);
 		}
 
-		public void BroadcastMessage(string methodName, object value)
-		{
-			owner.BroadcastMessage(methodName, value);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
 			owner.BroadcastMessage(methodName, options);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, value, options);
 		}
 	}
 

@@ -220,24 +220,9 @@ namespace UnityEngine
 			Send(methodName, true, value, options, 0);
 		}
 
-		public void SendMessageUpwards(string methodName)
-		{
-			Send(methodName, false, null, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			Send(methodName, true, value, SendMessageOptions.RequireReceiver, 1);
-		}
-
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
 		{
 			Send(methodName, false, null, options, 1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			Send(methodName, true, value, options, 1);
 		}
 
 		public void BroadcastMessage(string methodName)
@@ -245,19 +230,9 @@ namespace UnityEngine
 			Send(methodName, false, null, SendMessageOptions.RequireReceiver, 2);
 		}
 
-		public void BroadcastMessage(string methodName, object value)
-		{
-			Send(methodName, true, value, SendMessageOptions.RequireReceiver, 2);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
 			Send(methodName, false, null, options, 2);
-		}
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			Send(methodName, true, value, options, 2);
 		}
 
 		// direction: 0 this object, 1 this and its parents, 2 this and its descendants.
