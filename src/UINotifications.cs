@@ -53,7 +53,6 @@ public class UINotifications : MonoBehaviour
         // Deleted from the controller before the row goes, so the list stays removed after a
         // reload.
         NotificationController.Delete(view.notification.id);
-        // Detached first: Destroy takes effect at frame end and childCount must not count the row.
         view.transform.parent = null;
         Destroy(view.gameObject);
         Grid.Reposition();

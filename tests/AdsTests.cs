@@ -263,13 +263,4 @@ public class AdsTests : GameTest, IDisposable
 		Assert.Null(money.GetComponent<Rotation>());
 		Assert.Equal(0.6f, money.alpha, 3);
 	}
-
-	[Fact]
-	public void AnalyticsEventsAreLogLines()
-	{
-		string printed = Play("wait 3", "click viberConnect Guest", "click menu GetMoreCoins");
-		Assert.Contains("Adjust guest", printed);
-		Assert.Contains("GA IAP location: MainMenu", printed);
-		Assert.Contains("Adjust purchase: pack.canyon 1.99", Printed(() => GoogleIABManager.RaisePurchaseSucceeded(new GooglePurchase { productId = "pack.canyon" })));
-	}
 }

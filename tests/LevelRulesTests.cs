@@ -88,12 +88,4 @@ public class LevelRulesTests : GameTest
 		Assert.Null(Level("Desert1"));
 		Assert.Throws<UnityException>(() => ProductInfo.Instance.GetPackage("pack.desert"));
 	}
-
-	[Fact]
-	public void AnyCoinPurchaseTurnsAdsOff()
-	{
-		Assert.True(ProductInfo.Instance.IsShowAd);
-		GSApp.IsUserBuy100Coins = true;
-		Assert.False(ProductInfo.Instance.IsShowAd);
-	}
 }

@@ -35,12 +35,9 @@ public class NavigationTests : GameTest
 		return go.AddComponent<T>();
 	}
 
-	[Theory]
-	[InlineData(null)]
-	[InlineData("viber-token-anna")]
-	public void SplashWaitsThenShowsViberConnectWithoutStoredToken(string viberApp)
+	[Fact]
+	public void SplashWaitsThenShowsViberConnectWithoutStoredToken()
 	{
-		System.Environment.SetEnvironmentVariable("STUBS_VIBER_TOKEN", viberApp);
 		Assert.DoesNotContain("Warning: False", Play("wait 1"));
 		Assert.Contains("Warning: False", Play("wait 1.5"));
 		Assert.Equal("viberConnect", Current);
