@@ -235,17 +235,7 @@ public class AdsTests : GameTest, IDisposable
 
 	private UISprite Tip(UIThreeSec.ShowCondition condition)
 	{
-		GameObject tip = new GameObject("tip");
-		tip.SetActive(false);
-		tip.transform.parent = UI.instance.menu.transform;
-		UIThreeSec three = tip.AddComponent<UIThreeSec>();
-		three.showCondition = condition;
-		UISprite glow = new GameObject("glow").AddComponent<UISprite>();
-		glow.transform.parent = tip.transform;
-		glow.alpha = 0.6f;
-		three.glow = glow;
-		tip.SetActive(true);
-		return glow;
+		return (UISprite)Panel<UIThreeSec>("menu/" + condition).glow;
 	}
 
 	[Fact]

@@ -27,14 +27,6 @@ public class NavigationTests : GameTest
 	}
 
 	// A button the scene would hold: an object under a panel, its script set up before it wakes.
-	private static T AddButton<T>(string panel, string name) where T : MonoBehaviour
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.parent = Program.Find(panel).transform;
-		return go.AddComponent<T>();
-	}
-
 	[Fact]
 	public void SplashWaitsThenShowsViberConnectWithoutStoredToken()
 	{
@@ -172,22 +164,13 @@ public class NavigationTests : GameTest
 		for (int run = 0; run < 2; run++)
 		{
 			Menu();
-			UIToggleButton[] toggles = new UIToggleButton[2];
-			for (int i = 0; i < 2; i++)
-			{
-				toggles[i] = AddButton<UIToggleButton>("options", "toggle" + i);
-				toggles[i].Option = i == 0 ? UserPrefs.Options.Music : UserPrefs.Options.Accelerometer;
-				toggles[i].Sprite = toggles[i].gameObject.AddComponent<UISlicedSprite>();
-				toggles[i].SpriteNameTrue = "on";
-				toggles[i].SpriteNameFalse = "off";
-				toggles[i].gameObject.SetActive(true);
-			}
 			Play("click / ShowPanel options");
-			Assert.Equal(new string[] { run == 0 ? "on" : "off", run == 0 ? "off" : "on" }, new string[] { toggles[0].Sprite.spriteName, toggles[1].Sprite.spriteName });
+			UIToggleButton[] toggles = new UIToggleButton[] { Panel<UIToggleButton>("options/Music"), Panel<UIToggleButton>("options/Accelerometer") };
+			Assert.Equal(new string[] { run == 0 ? "toggleOn" : "toggleOff", run == 0 ? "toggleOff" : "toggleOn" }, new string[] { toggles[0].Sprite.spriteName, toggles[1].Sprite.spriteName });
 			if (run == 0)
 			{
-				Play("click options/toggle0 OnToggleChange", "click options/toggle1 OnToggleChange");
-				Assert.Equal(new object[] { false, "off", false, true, "on", true }, new object[] { toggles[0].State, toggles[0].Sprite.spriteName, UserPrefs.Get(UserPrefs.Options.Music), toggles[1].State, toggles[1].Sprite.spriteName, UserPrefs.Get(UserPrefs.Options.Accelerometer) });
+				Play("click options/Music", "click options/Accelerometer");
+				Assert.Equal(new object[] { false, "toggleOff", false, true, "toggleOn", true }, new object[] { toggles[0].State, toggles[0].Sprite.spriteName, UserPrefs.Get(UserPrefs.Options.Music), toggles[1].State, toggles[1].Sprite.spriteName, UserPrefs.Get(UserPrefs.Options.Accelerometer) });
 				Restart();
 			}
 		}
@@ -214,11 +197,8 @@ public class NavigationTests : GameTest
 	public void InfoAndUpdateButtonsAndUrlOpenTheirPages()
 	{
 		Menu();
-		UIUrl url = AddButton<UIUrl>("info", "url");
-		url.url = "http://games.example/more";
-		url.gameObject.SetActive(true);
 		Assert.Contains("OpenURL " + ProductInfo.Instance.supportUrl, Play("click / ShowPanel info", "click info Support"));
-		Assert.Contains("OpenURL http://games.example/more", Play("click info/url"));
+		Assert.Contains("OpenURL http://games.example/", Play("click info/url"));
 		Play("click / ShowPanel update", "click update NotNow");
 		Assert.Equal(new object[] { "menu", 1, 0 }, new object[] { Current, GSApp.TotalUpdateShow, PlayerPrefs.GetInt("MADE_UPDATE") });
 		Assert.Contains("OpenURL http://itunes.apple.com/", Play("click / ShowPanel update", "click update UpdateNow"));

@@ -36,10 +36,7 @@ public class RideTests : GameTest
 	public void GameScreenCountsMarksCheckpointsAndFeedsTheButtonsToTheBike()
 	{
 		Ride();
-		// The scene has no tutorial overlay: one as a level's game panel would hold it.
-		GameObject tutorial = new GameObject("tutorial");
-		tutorial.transform.parent = UI.instance.game.transform;
-		tutorial.AddComponent<UITutorial>();
+		GameObject tutorial = GameObject.Find("Tutorial");
 		Play("wait 2");
 		Assert.Equal("2.00", Text("game/time"));
 		int[] markers = UI.instance.game.progress.transform.Cast<Transform>().Where(t => t.name.EndsWith(")")).Select(t => Mathf.RoundToInt(t.localPosition.x)).OrderBy(x => x).ToArray();

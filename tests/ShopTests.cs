@@ -176,9 +176,7 @@ public class ShopTests : GameTest
 		Assert.Equal("upgrade", Current);
 		Play("click upgrade Back", "click menu UpgradeBike", "click bikeCustomize Back");
 		Assert.Equal("menu", Current);
-		GameObject button = new GameObject("upgradeItem");
-		button.transform.parent = UI.instance.menu.transform;
-		UpgradeItem item = button.AddComponent<UpgradeItem>();
+		UpgradeItem item = Panel<UpgradeItem>("menu/upgradeItem");
 		item.enabled = false;
 		Play("click menu/upgradeItem");
 		Assert.Equal("menu", Current);

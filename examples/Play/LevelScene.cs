@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Builds a level as the engine would load it: the bike with its rider, a second bike kept for the
 /// opponent's shadow, the ride controller with its recorder, two checkpoints, a mine and the finish
-/// along x, an ad board, two props and a camera.
+/// along x, an ad board, two props, the tutorial overlay and a camera.
 /// </summary>
 public static class LevelScene
 {
@@ -56,6 +56,8 @@ public static class LevelScene
 		windmill.axis = Vector3.forward;
 		windmill.speed = 45f;
 		windmill.localy = true;
+
+		NewRoot("Tutorial", 0f, roots).AddComponent<UITutorial>();
 
 		GameObject camera = NewRoot("Main Camera", 0f, roots);
 		camera.tag = "MainCamera";

@@ -54,11 +54,39 @@ public static class MainScene
 
 		foreach (Component component in filling)
 			Fill(component, component.gameObject, 0);
+		PlaceUnnamed();
 		ui = null;
 		foreach (GameObject go in roots)
 		{
 			if (go)
 				go.SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// The objects that no field names: the options' toggles, the info screen's link, the menu's
+	/// tips and its upgrade shortcut.
+	/// </summary>
+	private static void PlaceUnnamed()
+	{
+		foreach (UserPrefs.Options option in Enum.GetValues(typeof(UserPrefs.Options)))
+		{
+			UIToggleButton toggle = NewChild(ui.options.gameObject, option.ToString()).AddComponent<UIToggleButton>();
+			toggle.Option = option;
+			toggle.Sprite = toggle.gameObject.AddComponent<UISlicedSprite>();
+			toggle.SpriteNameTrue = "toggleOn";
+			toggle.SpriteNameFalse = "toggleOff";
+			toggle.gameObject.AddComponent<UIButtonMessage>().functionName = "OnToggleChange";
+		}
+		NewChild(ui.info.gameObject, "url").AddComponent<UIUrl>().url = "http://games.example/";
+		NewChild(ui.menu.gameObject, "upgradeItem").AddComponent<UpgradeItem>();
+		foreach (UIThreeSec.ShowCondition condition in new UIThreeSec.ShowCondition[] { UIThreeSec.ShowCondition.facebookTip, UIThreeSec.ShowCondition.gameServiceTip, UIThreeSec.ShowCondition.moneyTip })
+		{
+			GameObject tip = NewChild(ui.menu.gameObject, condition.ToString());
+			UIThreeSec three = tip.AddComponent<UIThreeSec>();
+			three.showCondition = condition;
+			three.glow = NewChild(tip, "glow").AddComponent<UISprite>();
+			three.glow.alpha = 0.6f;
 		}
 	}
 
