@@ -102,6 +102,22 @@ public static class Server
 		}, null);
 	}
 
+	/// <summary>
+	/// The player's new best of a level; the time in hundredths of a second, as scores come.
+	/// </summary>
+	public static void SendScore(string level, float time, int points, string shadow, string bike, string character)
+	{
+		var body = new Hashtable();
+		body.Add("user_id", UserId);
+		body.Add("level_id", level);
+		body.Add("time", Mathf.RoundToInt(time * 100f));
+		body.Add("points", points);
+		body.Add("shadow", shadow);
+		body.Add("bike", bike);
+		body.Add("character", character);
+		Request(ProductInfo.baseUrl + "/scores/add", MiniJSON.jsonEncode(body), (node) => { }, null);
+	}
+
 	public static void GetAdsIds(string country, Action<string[]> completed)
 	{
 		Request(ProductInfo.baseUrl + "/ads/ids?country=" + Escape(country), null, (node) =>

@@ -27,9 +27,11 @@ public class UIFinish : MonoBehaviour
 		if(level.BestTime == 0f || distanceTime < level.BestTime)
 		{
 			string path = Path.Combine(Application.persistentDataPath, level.scene + "Shadow.txt");
-			File.WriteAllText(path, controller.GetComponent<GSRecorder>().ConvertToString(), Encoding.ASCII);
+			string shadow = controller.GetComponent<GSRecorder>().ConvertToString();
+			File.WriteAllText(path, shadow, Encoding.ASCII);
 			PlayerPrefs.SetString(level.scene + "Bike", GSApp.Bike);
 			PlayerPrefs.SetString(level.scene + "Character", GSApp.Character);
+			Server.SendScore(level.scene, distanceTime, GSApp.CalculateScores(controller.distance, distanceTime, level.avgTime), shadow, GSApp.Bike, GSApp.Character);
 		}
 
 		GSBonusPositions stars = GSBonusPositions.First;

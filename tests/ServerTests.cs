@@ -74,6 +74,15 @@ public class ServerTests : GameTest
 	}
 
 	[Fact]
+	public void ANewBestRanksTheGuestAndAFasterOneMovesItUp()
+	{
+		Online();
+		Assert.DoesNotContain("You are #", ToHills1("Guest"));
+		Assert.Contains("playerRankLabel: You are #5", Play("click levelScores Alone", "wait 30", Ride, "click finish Back", Hills1));
+		Assert.Contains("playerRankLabel: You are #1", Play("click levelScores Alone", Ride, "click finish Back", Hills1));
+	}
+
+	[Fact]
 	public void FriendsTabShowsTheInviteAndFriendsAndDropsASecondLoad()
 	{
 		Online();
@@ -117,7 +126,7 @@ public class ServerTests : GameTest
 		Assert.NotEmpty(Level.OpponentScore.shadow);
 		Assert.NotNull(Level.OpponentScore.userId);
 
-		Play(Ride, "click finish Back", Hills1, "click levelScores/grid/000 Fight");
+		Play(Ride, "click finish Back", Hills1, "click levelScores/grid/001 Fight");
 		Assert.Equal(new object[] { "game", "Hills1", "Boris" }, new object[] { Current, Application.loadedLevelName, Level.OpponentScore.userName });
 		Assert.StartsWith("0,0,1,0,0;10,118.6", Level.OpponentScore.shadow);
 	}

@@ -10,8 +10,8 @@ using System.Text.Json.Nodes;
 using System.Threading;
 
 /// <summary>
-/// Serves every request from the seed data in ServerData/, loaded once; notification confirmations
-/// change the loaded state.
+/// Serves every request from the seed data in ServerData/, loaded once; sent scores and notification
+/// confirmations change the loaded state.
 /// </summary>
 public class StubServer : IDisposable
 {
@@ -117,6 +117,8 @@ public class StubServer : IDisposable
 			Send(context, 200, "image/png", png);
 		else if (path == "/scores")
 			Json(context, Scores(query["level"], query["user"], query["ids"]));
+		else if (path == "/scores/add")
+			Json(context, AddScore(JsonNode.Parse(body).AsObject()));
 		else if (path == "/scores/near")
 			Json(context, NearScores(query["level"], query["user"]));
 		else if (path == "/shadows/random")
@@ -250,6 +252,23 @@ public class StubServer : IDisposable
 		int first = Math.Max(0, rank - _nearCount);
 		int last = Math.Min(ranking.Count - 1, rank + _nearCount);
 		return ScoreList(ranking, Enumerable.Range(first, last - first + 1), user);
+	}
+
+	/// <summary>
+	/// Body: a score as stored, without its id. It takes the place of the player's own on that level
+	/// (and its id) when faster; the reply is the player's score as kept.
+	/// </summary>
+	private JsonObject AddScore(JsonObject score)
+	{
+		var own = scores.FirstOrDefault(s => (string)s["user_id"] == (string)score["user_id"] && (string)s["level_id"] == (string)score["level_id"]);
+		if (own == null || (int)score["time"] < (int)own["time"])
+		{
+			score["id"] = own == null ? scores.Max(s => (int)s["id"]) + 1 : (int)own["id"];
+			scores.Remove(own);
+			scores.Add(score);
+			own = score;
+		}
+		return ScoreJson(own, Ranking((string)own["level_id"]).IndexOf(own), false);
 	}
 
 	private JsonObject Shadow(string id)
