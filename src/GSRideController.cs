@@ -44,6 +44,7 @@ public class GSRideController : MonoBehaviour
 	{
 		instance = this;
 		recorder = GetComponent<GSRecorder>();
+		dress(bike, GSApp.Character, GSApp.Bike);
 
 		startX = bike.transform.position.x;
 		distance = FindObjectOfType<GSFinishPoint>().transform.position.x - startX;
@@ -77,9 +78,8 @@ public class GSRideController : MonoBehaviour
 		{
 			shadowFrames = GSFrame.Parse(opponent.shadow);
 			shadow.gameObject.SetActive(true);
-			GSCharacter character = shadow.GetComponentInChildren<GSCharacter>();
-			character.isShadow = true;
-			character.config = opponent.character;
+			shadow.GetComponentInChildren<GSCharacter>().isShadow = true;
+			dress(shadow, opponent.character, opponent.bike);
 			shadow.gameObject.BroadcastMessage("BecameShadow", SendMessageOptions.DontRequireReceiver);
 			placeShadow();
 		}
@@ -134,6 +134,16 @@ public class GSRideController : MonoBehaviour
 			Messenger.Invoke("RemoveTutorial");
 		}
 		bike.throttle = throttle ? 1f : (brake ? -1f : 0f);
+		bike.tilt = (input.IsTiltLeftPressed() ? 1f : 0f) - (input.IsTiltRightPressed() ? 1f : 0f);
+		bike.jump = input.IsJumpPressed();
+	}
+
+	private void dress(GSBike target, string character, string bikeName)
+	{
+		target.GetComponentInChildren<GSCharacter>().config = character;
+		GameObject model = ((GameObject)Resources.Load("Bikes/" + bikeName)).Clone();
+		model.transform.parent = target.transform;
+		model.transform.localPosition = Vector3.zero;
 	}
 
 	private void placeShadow()

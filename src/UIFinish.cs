@@ -15,10 +15,14 @@ public class UIFinish : MonoBehaviour
 	public UILabel coins;
 
 	private LevelInfo level;
+	private GSRideController reported;
 
 	private void Activate()
 	{
 		GALocal.lastEvent = "Finish page";
+		if(reported == controller)
+			return;
+		reported = controller;
 
 		level = ProductInfo.Instance.GetLevel(Application.loadedLevelName);
 		float distanceTime = controller.distanceTime;

@@ -48,12 +48,13 @@ public class RideTests : GameTest
 		Assert.Equal(1f, Controller.bike.throttle);
 		Play("release game/throttle", "press game/brake");
 		Assert.Equal(-1f, Controller.bike.throttle);
-		Play("release game/brake", "press game/tiltLeft", "press game/tiltRight", "press game/jump");
+		Transform bike = Controller.bike.transform;
+		Play("release game/brake", "press game/tiltLeft", "press game/jump", "wait 0.5");
 		Assert.Equal(0f, Controller.bike.throttle);
-		IGSInput input = Controller.input;
-		Assert.True(input.IsTiltLeftPressed() && input.IsTiltRightPressed() && input.IsJumpPressed());
-		Play("release game/tiltLeft", "release game/tiltRight", "release game/jump");
-		Assert.False(input.IsTiltLeftPressed() || input.IsTiltRightPressed() || input.IsJumpPressed());
+		Assert.True(bike.eulerAngles.z > 30f && bike.position.y > 1f);
+		Play("release game/tiltLeft", "press game/tiltRight", "release game/jump", "wait 1");
+		Assert.True(bike.eulerAngles.z > 300f && bike.position.y == 0f);
+		Assert.Contains(Controller.GetComponent<GSRecorder>().frames, f => f.rotation.eulerAngles.z > 30f && f.position.y > 1f);
 
 		// What the options screen's toggles store.
 		UserPrefs.Set(UserPrefs.Options.Accelerometer, true);
@@ -145,8 +146,8 @@ public class RideTests : GameTest
 		Assert.Equal("game", Current);
 		Play("trigger Finish", "click finish NextLevel");
 		Assert.Equal("Hills2", Application.loadedLevelName);
-		Play("trigger Finish");
-		Assert.Equal(2, level.package.PassedLevel);
+		Play("trigger Finish", "click finish NextLevel", "click message Ok");
+		Assert.Equal(new object[] { "finish", 2, 50, 3 }, new object[] { Current, level.package.PassedLevel, GSApp.Moneys, GSApp.TotalRaces });
 		Play("click finish Back");
 		Assert.Equal("levels", Current);
 	}
@@ -176,9 +177,13 @@ public class RideTests : GameTest
 	[Fact]
 	public void GhostFollowsTheShadowAndAFasterFinishWinsTheDuel()
 	{
+		GSApp.Bike = "Bike3";
 		Ride();
-		Play("press game/throttle", "wait 2", "trigger Finish", "click finish Back", "click levels/grid/item(Clone)[0]", "click levelScores Skip", "wait 0.5");
+		Play("press game/throttle", "wait 2", "trigger Finish", "click finish Back");
+		GSApp.Bike = "Bike2";
+		Play("click levels/grid/item(Clone)[0]", "click levelScores Skip", "wait 0.5");
 		GSBike shadow = Controller.shadow;
+		Assert.Equal(new string[] { "Sport bike", "Monster bike" }, new string[] { Controller.bike.GetComponentInChildren<GSRiderPart>().title, shadow.GetComponentInChildren<GSRiderPart>().title });
 		Assert.True(shadow.gameObject.activeSelf && !shadow.enabled);
 		Assert.Equal(0f, Controller.distanceProgress);
 		float progress = Controller.shadowProgress;
@@ -249,11 +254,11 @@ public class RideTests : GameTest
 		Assert.Null(GameObject.Find("Tree").GetComponent<GSGroundedObject>());
 		Assert.NotEqual(0f, GameObject.Find("Windmill").transform.eulerAngles.z);
 		Assert.NotEqual(0f, bike.transform.Find("Wheel").localEulerAngles.z);
-		float x = bike.transform.position.x;
+		Assert.Equal(bike.rigidbody.velocity.x / bike.wheelRadius, bike.wheel.angularVelocity.x);
 
 		Play("trigger Mine");
 		GSRagdoll ragdoll = UI.instance.fail.target.GetComponent<GSRagdoll>();
-		Assert.Equal(x, ragdoll.transform.Find("Head").position.x, 3);
+		Assert.True(ragdoll.transform.Find("Head").rigidbody.velocity.x > 20f);
 		GSBone[] bones = ragdoll.GetComponentsInChildren<GSBone>();
 		Assert.Equal(2, bones.Length);
 		Assert.All(bones, b => Assert.Same(ragdoll, b.ragdoll));

@@ -128,6 +128,7 @@ public static class LevelScene
 
 		GSEngine engine = go.AddComponent<GSEngine>();
 		engine.wheel = wheel.AddComponent<Rigidbody>();
+		bike.wheel = engine.wheel;
 		engine.gears = new AudioClip[] { blank, blank, blank };
 		engine.clutches = new AudioClip[] { blank };
 		engine.speedUp = new AudioClip[] { blank };
@@ -141,7 +142,6 @@ public static class LevelScene
 		bike.riderBody = rider.AddComponent<Rigidbody>();
 		rider.AddComponent<BoxCollider>();
 		GSCharacter character = rider.AddComponent<GSCharacter>();
-		character.config = GSApp.Character;
 		character.root = NewChild(rider, "root").transform;
 		foreach (string bone in bones)
 			NewChild(character.root.gameObject, bone);
