@@ -78,8 +78,7 @@ public static class Social {
 	
 	public static void Like()
 	{
-		// The guard tests gameNetwork but calls socialNetwork.Like.
-		if(gameNetwork != null)
+		if(socialNetwork != null)
 			worker.Try(socialNetwork.Like);
 	}
 	

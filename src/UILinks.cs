@@ -23,8 +23,15 @@ public class UILinks : MonoBehaviour {
     }
 
 
+    int i = 0;
     foreach(LinkInfo l in ProductInfo.Instance.links) {
       print("####" + l.title);
+      UILinkItem t = item.Clone();
+      t.info = l;
+      t.name = string.Format("{0,2:00}", i++);
+      t.transform.parent = grid.transform;
+      t.transform.localPosition = Vector3.zero;
+      t.transform.localScale = Vector3.one;
     }
     grid.Reposition();
   }

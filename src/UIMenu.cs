@@ -22,6 +22,7 @@ public class UIMenu : MonoBehaviour
   public UILabel NotificationsCount;
 
   public UIButton      exitButton;
+  public UIButton      GMGButton;
   
   public UIButton gameCenter;
 
@@ -147,6 +148,7 @@ public class UIMenu : MonoBehaviour
       if (facebookLikeMoney != null) facebookLikeMoney.SetActive(!GSApp.HasEverLiked);
       if (facebookInviteMoney != null) facebookInviteMoney.SetActive(!GSApp.HasEverInvitedFriend);
       if (gameNetworkMoney != null) gameNetworkMoney.SetActive(!GSApp.HasEverLoggedInGameNetwork);
+      GMGButton.gameObject.SetActive(GMGButtonCheck.shouldShowGMGButton);
 
       yield return new WaitForSeconds(0.5F);
     }

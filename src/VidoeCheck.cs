@@ -1,13 +1,13 @@
+using ChartboostSDK;
 using UnityEngine;
 
-/// <summary>
-/// The free-coins video: none of the ad networks has a rewarded video ready, so the no-video
-/// panel shows.
-/// </summary>
 public static class VidoeCheck
 {
 	public static void showVideo()
 	{
-		UI.instance.ShowPanel(UI.instance.noVideo);
+		if(Chartboost.hasRewardedVideo(CBLocation.Default))
+			Chartboost.showRewardedVideo(CBLocation.Default);
+		else
+			UI.instance.ShowPanel(UI.instance.noVideo);
 	}
 }

@@ -154,9 +154,20 @@ public class AdsTests : GameTest, IDisposable
 		Online();
 		Play("wait 1");
 		Assert.True(GMGButtonCheck.shouldShowGMGButton);
+		Play("wait 2", "click viberConnect Guest", "click / ShowPanel menu");
+		Assert.True(Program.Find("menu/GMGButton").activeSelf);
 		Assert.Equal("http://games.example/free/ru", GMGLinkCheck.GMG_LINK);
 		UnityEngine.Object.FindObjectOfType<GMGLinkCheck>().ParseResponse("US+u*XX+x");
 		Assert.Equal("x", GMGLinkCheck.GMG_LINK);
+	}
+
+	[Fact]
+	public void LinksListEachGameOnceAndTheirButtonHidesWithoutTheSwitch()
+	{
+		Assert.Contains("grid/02/title: Farm Days", Play("wait 3", "click viberConnect Guest", "click menu GMGOpen", "click links Back", "click menu GMGOpen"));
+		Assert.Equal(3, Program.Find("links/grid").transform.childCount);
+		Assert.Contains("MoreGamesLinkClick Block Puzzle", Play("click links/grid/00", "click links Back"));
+		Assert.False(Program.Find("menu/GMGButton").activeSelf);
 	}
 
 	[Fact]

@@ -61,6 +61,7 @@ public class ServerTests : GameTest
 		string world = Play("click levelScores LoadWorldScores");
 		Assert.Contains("OnLoadScoresComplete", world);
 		Assert.Contains("grid/000/position: 1.", world);
+		Assert.Contains("grid/000/time: 0:25.30", world);
 		Assert.Contains("grid/004/userName: Chen", world);
 		Assert.Contains("playerRankLabel: You are #3", world);
 

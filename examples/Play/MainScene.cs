@@ -176,6 +176,8 @@ public static class MainScene
 		Component component = child.AddComponent(type);
 		if (type == typeof(UIImageButton))
 			child.AddComponent<UIButtonTrigger>();
+		if (type == typeof(UILinkItem))
+			child.AddComponent<UIButton>();
 		Fill(component, child, depth + 1);
 		return component;
 	}

@@ -22,5 +22,15 @@ namespace ChartboostSDK
 		{
 			Debug.Log("Chartboost interstitial at " + location + ": no ad ready");
 		}
+
+		public static bool hasRewardedVideo(CBLocation location)
+		{
+			return false;
+		}
+
+		public static void showRewardedVideo(CBLocation location)
+		{
+			Debug.Log("Chartboost rewarded video at " + location + ": no ad ready");
+		}
 	}
 }
