@@ -65,7 +65,7 @@ public static class MainScene
 
 	/// <summary>
 	/// The objects that no field names: the options' toggles, the info screen's link, the menu's
-	/// tips and its upgrade shortcut.
+	/// tips and its upgrade shortcut; the links button's message.
 	/// </summary>
 	private static void PlaceUnnamed()
 	{
@@ -80,6 +80,9 @@ public static class MainScene
 		}
 		NewChild(ui.info.gameObject, "url").AddComponent<UIUrl>().url = "http://games.example/";
 		NewChild(ui.menu.gameObject, "upgradeItem").AddComponent<UpgradeItem>();
+		UIButtonMessage gmg = ui.menu.GMGButton.gameObject.AddComponent<UIButtonMessage>();
+		gmg.target = ui.menu.gameObject;
+		gmg.functionName = "GMGOpen";
 		foreach (UIThreeSec.ShowCondition condition in new UIThreeSec.ShowCondition[] { UIThreeSec.ShowCondition.facebookTip, UIThreeSec.ShowCondition.gameServiceTip, UIThreeSec.ShowCondition.moneyTip })
 		{
 			GameObject tip = NewChild(ui.menu.gameObject, condition.ToString());
