@@ -132,7 +132,7 @@ public static class GSAd
 		var files = Directory.GetFiles(path, "*.png");
 		foreach(var file in files)
 		{
-			if(Array.IndexOf(ids, Path.GetFileNameWithoutExtension(file)) != -1)
+			if(Array.IndexOf(ids, Path.GetFileNameWithoutExtension(file)) == -1)
 			{
 				string fullPath = Path.Combine(path, file);
 				File.Delete(fullPath);

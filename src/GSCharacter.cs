@@ -43,9 +43,10 @@ public class GSCharacter : MonoBehaviour
 
 		// animation
 		if(animation) {
+			StopCoroutine("playOnce");
 			if(part.group == GSRiderPart.Group.Arm)
 				StartCoroutine("playOnce", "gloves");
-			else if(part.group == GSRiderPart.Group.Foot || part.group == GSRiderPart.Group.Leg)
+			else if(part.group == GSRiderPart.Group.Foot)
 				StartCoroutine("playOnce", "boots");
 			else if(part.group == GSRiderPart.Group.Head)
 				StartCoroutine("playOnce", "helmet");
@@ -58,7 +59,6 @@ public class GSCharacter : MonoBehaviour
 
 	IEnumerator playOnce(string clipName)
 	{
-		StopCoroutine("playOnce");
 		StopCoroutine("playIdle");
 		var state = animation[clipName];
 		state.time = 0;
@@ -72,7 +72,7 @@ public class GSCharacter : MonoBehaviour
 		if(idles != null && idles.Length > 0)
 		while(true) {
 			string clipName = ArrayUtils.RandomItem(idles);
-			while(animation.IsPlaying(clipName)) {
+			while(idles.Length > 1 && animation.IsPlaying(clipName)) {
 				clipName = ArrayUtils.RandomItem(idles);
 			}
 

@@ -75,7 +75,6 @@ public static class NotificationController
             var str = PlayerPrefs.GetString(_storageName);
             if (str != string.Empty)
             { 
-                // A '|' inside any saved JSON text would split one record into broken pieces.
                 var itms = str.Split(_delimiter);
                 foreach (var itm in itms)
                 {
@@ -182,7 +181,9 @@ public static class NotificationController
         var str = string.Empty;
         foreach(var itm in notifications)
         {
-            str += itm.SourceHash.toJson() + _delimiter;
+            var hash = itm.SourceHash;
+            hash["isNew"] = itm.isNew;
+            str += hash.toJson().Replace("|", "\\u007c") + _delimiter;
         }
         PlayerPrefs.SetString(_storageName, str.TrimEnd(_delimiter));
         PlayerPrefs.Save();

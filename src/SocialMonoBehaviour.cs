@@ -41,11 +41,13 @@ public class SocialMonoBehaviour : MonoBehaviour
 		List<string> friendsIds = new List<string>();
 			float time = Time.time;
 		 int counter = 0;
+		int signedIn = 0;
 
 		foreach(var network in networks)
 		{
 			if(network.IsSignedIn)
 			{
+				signedIn++;
 				network.GetFriendsId(
 					(List<string> ids)=>{
 						friendsIds.AddRange(ids);
@@ -54,9 +56,7 @@ public class SocialMonoBehaviour : MonoBehaviour
 			}
 		}
 
-		// The counter only goes up for signed-in networks, so if any network is signed out the
-		// wait always runs the full 6 seconds.
-		while(counter != networks.Length && Time.time - time < 6)
+		while(counter != signedIn && Time.time - time < 6)
 		{
 			yield return new WaitForSeconds(0.5f);
 		}

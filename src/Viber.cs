@@ -241,6 +241,7 @@ public class Viber : ISocialGameNetwork, ISocialNetwork
     public void Logout()
     {
         Token = string.Empty;
+        worker.StopCoroutine("C_Hearthbeat");
         PlayerPrefs.DeleteKey(_vbTokenKey);
         PlayerPrefs.Save();
     }

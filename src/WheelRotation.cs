@@ -70,7 +70,7 @@ public class WheelRotation : MonoBehaviour
 			Sfx.PlayClipAtPoint(this.throttleSound, this._transform.position);
 			yield return new WaitForSeconds(1.8f);
 			this.smoke.Stop();
-			this.targetSpeed = 0f;
+			this.targetSpeed = this.speed;
 			yield return new WaitForSeconds(6f);
 		}
 	}

@@ -239,6 +239,13 @@ public class RideTests : GameTest
 	}
 
 	[Fact]
+	public void ReachTopInLevelsCountsLevelsWithinTheTopPlaces()
+	{
+		ReachTopInLevelsAchievement achievement = new ReachTopInLevelsAchievement();
+		Assert.Equal(new bool[] { false, false, false, false, false, true }, new int[] { 100, 101, 3, 50, 7, 1 }.Select(place => achievement.Check(place)).ToArray());
+	}
+
+	[Fact]
 	public void SceneScriptsRunThroughARideAndADeath()
 	{
 		Ride();
@@ -255,6 +262,12 @@ public class RideTests : GameTest
 		Assert.NotEqual(0f, GameObject.Find("Windmill").transform.eulerAngles.z);
 		Assert.NotEqual(0f, bike.transform.Find("Wheel").localEulerAngles.z);
 		Assert.Equal(bike.rigidbody.velocity.x / bike.wheelRadius, bike.wheel.angularVelocity.x);
+		// The wheel's throttle cycle falls back to its base speed, not to a stop.
+		Transform wheel = bike.transform.Find("Wheel");
+		Play("wait 4.5");
+		float turned = wheel.localEulerAngles.z;
+		Host.Frame();
+		Assert.True((wheel.localEulerAngles.z - turned + 360f) % 360f > wheel.GetComponent<WheelRotation>().speed);
 
 		Play("trigger Mine");
 		GSRagdoll ragdoll = UI.instance.fail.target.GetComponent<GSRagdoll>();

@@ -146,8 +146,7 @@ public class ServerTests : GameTest
 		Assert.Equal(2, NotificationController.NewCount);
 
 		Restart();
-		typeof(NotificationController).TypeInitializer.Invoke(null, null);
-		Assert.Equal(new int[] { 2, 1 }, NotificationController.Notifications.ConvertAll(n => n.id).ToArray());
+		Assert.Equal(new int[] { 2, 1 }, Array.ConvertAll(PlayerPrefs.GetString("Notifications").Split('|'), r => Notification.Deserialize(r).id));
 	}
 
 	[Fact]
@@ -158,6 +157,7 @@ public class ServerTests : GameTest
 			Hashtable hash = new Hashtable();
 			hash["id"] = id;
 			hash["level_id"] = "Hills1";
+			hash["text"] = "Hills | Canyon";
 			NotificationController.Notifications.Add(new Notification((JsonNode)hash));
 		}
 		Online();
@@ -165,6 +165,7 @@ public class ServerTests : GameTest
 		Assert.Equal(20, NotificationController.Notifications.Count);
 		Assert.Equal(new int[] { 118, 2 }, new int[] { NotificationController.Notifications[0].id, NotificationController.Notifications[19].id });
 		Assert.Equal(20, PlayerPrefs.GetString("Notifications").Split('|').Length);
+		Assert.Equal("Hills | Canyon", Notification.Deserialize(PlayerPrefs.GetString("Notifications").Split('|')[0]).text);
 	}
 
 	[Fact]
@@ -182,6 +183,7 @@ public class ServerTests : GameTest
 		Assert.NotEmpty(Level.OpponentScore.shadow);
 
 		Restart();
+		Assert.False(Notification.Deserialize(PlayerPrefs.GetString("Notifications")).isNew);
 		Play("wait 3", "click viberConnect Guest", Menu, "wait 2", "click menu ShowNotifications");
 		Assert.False(Panel<UINotifications>("notifications").Empty.activeSelf);
 		Play("click notifications/Grid/ViewSource(Clone) Remove");

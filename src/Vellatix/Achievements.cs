@@ -164,6 +164,10 @@ public class ReachTopInLevelsAchievement : Achievement
 
 	public override bool Check(int number)
 	{
-		return number <= this.MinimumTopPlace;
+		if (number <= this.MinimumTopPlace)
+		{
+			this.CompletedLevelsCount++;
+		}
+		return this.CompletedLevelsCount >= this.LevelsCount;
 	}
 }
