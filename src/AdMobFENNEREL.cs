@@ -112,7 +112,7 @@ public class AdMobFENNEREL : MonoBehaviour
             switch (c)
             {
                 case AdMobFullscreenShowConditions.ForceShow:
-                    banner.ShowFullscreen(2);
+                    banner.ShowFullscreen(FullScreenAds.EXIT_AD);
                     break;
                 case AdMobFullscreenShowConditions.GotFocus:
                     // Fifth and later resumes show an ad, since the count only stays at 4 after
@@ -120,7 +120,7 @@ public class AdMobFENNEREL : MonoBehaviour
                     FocusCount++;
                     if (FocusCount >= 4)
                     {
-                        banner.ShowFullscreen(1);
+                        banner.ShowFullscreen(FullScreenAds.FOCUS_AD);
                     }
                     break;
                 case AdMobFullscreenShowConditions.LevelFinish:
@@ -131,16 +131,16 @@ public class AdMobFENNEREL : MonoBehaviour
                     {
                         if (LevelCompleted > 1 && LevelCompleted % 3 == 0)
                         {
-                            banner.ShowFullscreen(3);
+                            banner.ShowFullscreen(FullScreenAds.FINISH_LEVEL_AD);
                         }
                     }
                     else if (GSApp.TotalLaunchesSinceUpdate >= 4 && LevelCompleted % 3 == 1)
                     {
-                        banner.ShowFullscreen(3);
+                        banner.ShowFullscreen(FullScreenAds.FINISH_LEVEL_AD);
                     }
                     break;
                 case AdMobFullscreenShowConditions.GarredexAdsFail:
-                    banner.ShowFullscreen(4);
+                    banner.ShowFullscreen(FullScreenAds.GARREDEX_ADS_FAIL);
                     break;
             }
 		}

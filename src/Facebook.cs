@@ -150,7 +150,7 @@ public class Facebook : ISocialGameNetwork, ISocialNetwork
     public void Like()
     {
         GSApp.HasEverLiked = true;
-        Application.OpenURL("http://m.facebook.com/Quaravo?v=feed");
+        Application.OpenURL(ProductInfo.facebookPageUrl);
     }
 
     public void Logout()

@@ -54,7 +54,7 @@ public class ProductInfo : ScriptableObject
 			{
 				// Loaded once from Resources and kept across scene loads; every package gets its
 				// back references here before first use.
-				ProductInfo.instance = (ProductInfo)Resources.Load("ProductInfo", typeof(ProductInfo));
+				ProductInfo.instance = (ProductInfo)Resources.Load(productInfoPath, typeof(ProductInfo));
 				ProductInfo.instance.initialize();
 				UnityEngine.Object.DontDestroyOnLoad(ProductInfo.instance);
 			}
