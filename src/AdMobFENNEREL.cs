@@ -49,14 +49,14 @@ public class AdMobFENNEREL : MonoBehaviour
 
 	private void OnEnable()
 	{
-		Messenger.AddListener("PurchaseSucceeded", new System.Action(HideBannerNow));
+		Messenger.AddListener("PurchaseSucceeded", HideBannerNow);
 	}
 
 	private void OnDisable()
 	{
 		// Removal is by delegate equality, which matches because both delegates wrap the same
 		// instance method.
-		Messenger.RemoveListener("PurchaseSucceeded", new System.Action(HideBannerNow));
+		Messenger.RemoveListener("PurchaseSucceeded", HideBannerNow);
 	}
 	
 	private void OnApplicationPause(bool pause)

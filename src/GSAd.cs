@@ -46,7 +46,7 @@ public static class GSAd
 					renderers.Add(rend);
 				}
 				
-				getIds(new Action<string[]>(delegate(string[] newIds) {
+				getIds(delegate(string[] newIds) {
 					ids = newIds;
 					foreach(Renderer adRenderer in renderers)
 					{
@@ -57,7 +57,7 @@ public static class GSAd
 						}
 					}
 					renderers = null;
-				}));
+				});
 			}
 			else
 			{
@@ -97,7 +97,7 @@ public static class GSAd
 		if(day != DateTime.Now.DayOfYear || !PlayerPrefs.HasKey(_adsIdsName))
 		{
 		
-		Server.GetAdsIds(countryCode, new Action<string[]>(delegate(string[] ids) {
+		Server.GetAdsIds(countryCode, delegate(string[] ids) {
 			
 			if(ids.Length > 0)
 			{
@@ -110,7 +110,7 @@ public static class GSAd
 			PlayerPrefs.SetString(_adsIdsName, string.Join(_delimiter, ids));
 			PlayerPrefs.Save();
 			
-		}));
+		});
 		}
 		
 		else

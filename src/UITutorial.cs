@@ -29,14 +29,14 @@ public class UITutorial : MonoBehaviour
 			else
 			{
 				// The listener is added only when the tutorial stays, and OnDisable removes it.
-				Messenger.AddListener("RemoveTutorial", new Action(this.DestroyTutorial));
+				Messenger.AddListener("RemoveTutorial", this.DestroyTutorial);
 			}
 		}
 	}
 
 	private void OnDisable()
 	{
-		Messenger.RemoveListener("RemoveTutorial", new Action(this.DestroyTutorial));
+		Messenger.RemoveListener("RemoveTutorial", this.DestroyTutorial);
 	}
 
 	private void DestroyTutorial()

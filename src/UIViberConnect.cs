@@ -24,17 +24,17 @@ public class UIViberConnect : MonoBehaviour
 		AdMobFENNEREL.HideBanner();
 		this.errorMessage.SetActive(false);
 		this.missingMessage.SetActive(false);
-		ViberEvents.OnLoginSuccess += new Action<string>(this.OnLoginSuccess);
-		ViberEvents.OnLoginFail += new Action(this.OnLoginFail);
-		ViberEvents.OnViberMissing += new Action(this.OnViberMissing);
+		ViberEvents.OnLoginSuccess += this.OnLoginSuccess;
+		ViberEvents.OnLoginFail += this.OnLoginFail;
+		ViberEvents.OnViberMissing += this.OnViberMissing;
 		this.CheckBg();
 	}
 
 	private void OnDisable()
 	{
-		ViberEvents.OnLoginSuccess -= new Action<string>(this.OnLoginSuccess);
-		ViberEvents.OnLoginFail -= new Action(this.OnLoginFail);
-		ViberEvents.OnViberMissing -= new Action(this.OnViberMissing);
+		ViberEvents.OnLoginSuccess -= this.OnLoginSuccess;
+		ViberEvents.OnLoginFail -= this.OnLoginFail;
+		ViberEvents.OnViberMissing -= this.OnViberMissing;
 	}
 
 	private void OnLoginSuccess(string token)

@@ -39,7 +39,7 @@ public class UIViberInvite : MonoBehaviour
 		this.search.text = "Search more friends";
 		this.checkAll.isChecked = false;
 		// Friends may load after this screen opens; the event redraws the grid then.
-		Viber.FriendsLoaded += new Action(this.FriendsWasLoadedNow);
+		Viber.FriendsLoaded += this.FriendsWasLoadedNow;
 		this.RenderFriends();
 	}
 
@@ -49,7 +49,7 @@ public class UIViberInvite : MonoBehaviour
 		{
 			AdMobFENNEREL.ShowBanner();
 		}
-		Viber.FriendsLoaded -= new Action(this.FriendsWasLoadedNow);
+		Viber.FriendsLoaded -= this.FriendsWasLoadedNow;
 	}
 
 	private void RenderFriends()
