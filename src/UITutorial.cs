@@ -21,8 +21,7 @@ public class UITutorial : MonoBehaviour
 				// Shrunk to 75% so it fits around the large button layout.
 				base.transform.localScale = Vector3.one * 0.75f;
 			}
-			bool flag = UserPrefs.Get(UserPrefs.Options.Accelerometer);
-			if (this.accelerometerOnly && !flag)
+			if (this.accelerometerOnly && !UserPrefs.Get(UserPrefs.Options.Accelerometer))
 			{
 				UnityEngine.Object.Destroy(base.gameObject);
 			}

@@ -58,7 +58,7 @@ public class UIViberLogo : MonoBehaviour
 		{
 			yield return new WaitForSeconds(Time.deltaTime);
 			time += Time.deltaTime;
-			if ((double)time > 4.0)
+			if (time > 4f)
 			{
 				Debug.Log("Token Check: Timeout");
 				www.Dispose();
@@ -77,10 +77,8 @@ public class UIViberLogo : MonoBehaviour
 				object obj = MiniJSON.jsonDecode(www.text);
 				if (obj is Hashtable)
 				{
-					obj = new JsonNode(obj as Hashtable);
-					JsonNode jsonNode = (JsonNode)obj;
-					int @int = jsonNode.GetInt("status", -1);
-					if (@int != 0)
+					JsonNode jsonNode = new JsonNode(obj as Hashtable);
+					if (jsonNode.GetInt("status", -1) != 0)
 					{
 						this.tokenValid = false;
 						Social.Logout();

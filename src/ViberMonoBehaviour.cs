@@ -120,9 +120,8 @@ public class ViberMonoBehaviour : MonoBehaviour
                 // callback as a failure with an empty node.
                 if (obj is Hashtable)
                 {
-                    obj = new JsonNode(obj as Hashtable);
                     if (callback != null)
-                        callback(true, (JsonNode)obj);
+                        callback(true, new JsonNode(obj as Hashtable));
                 }
                 else
                 if (callback != null)
@@ -161,9 +160,8 @@ public class ViberMonoBehaviour : MonoBehaviour
                 object obj = MiniJSON.jsonDecode(www.text);
                 if (obj is Hashtable)
                 {
-                    obj = new JsonNode(obj as Hashtable);
                     if (callback != null)
-                        callback(true, (JsonNode)obj);
+                        callback(true, new JsonNode(obj as Hashtable));
                 }
                 else
                 if (callback != null)
