@@ -109,12 +109,12 @@ public class LevelInfo
 		get
 		{
 			// A missing or empty saved value both fall back to "Bike1".
-			string text = PlayerPrefs.GetString(this.scene + "Bike", "Bike1");
-			if (string.IsNullOrEmpty(text))
+			string bike = PlayerPrefs.GetString(this.scene + "Bike", "Bike1");
+			if (string.IsNullOrEmpty(bike))
 			{
-				text = "Bike1";
+				bike = "Bike1";
 			}
-			return text;
+			return bike;
 		}
 	}
 
@@ -180,13 +180,13 @@ public class LevelInfo
 	{
 		get
 		{
-			string text = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
-			if (File.Exists(text))
+			string path = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
+			if (File.Exists(path))
 			{
-				Debug.Log(text + " exists");
-				return File.ReadAllText(text, Encoding.ASCII);
+				Debug.Log(path + " exists");
+				return File.ReadAllText(path, Encoding.ASCII);
 			}
-			Debug.Log(text + " not exists");
+			Debug.Log(path + " not exists");
 			return string.Empty;
 		}
 	}
@@ -195,8 +195,8 @@ public class LevelInfo
 	{
 		get
 		{
-			string text = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
-			return File.Exists(text);
+			string path = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
+			return File.Exists(path);
 		}
 	}
 
@@ -249,10 +249,10 @@ public class LevelInfo
 		PlayerPrefs.DeleteKey(this.scene + "LastClearVictory");
 		PlayerPrefs.DeleteKey(this.scene + "IsClearVictory");
 		PlayerPrefs.DeleteKey(this.scene + "Character");
-		string text = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
-		if (File.Exists(text))
+		string path = Path.Combine(Application.persistentDataPath, this.scene + "Shadow.txt");
+		if (File.Exists(path))
 		{
-			File.Delete(text);
+			File.Delete(path);
 		}
 		this._results = null;
 	}
@@ -262,7 +262,7 @@ public class LevelInfo
 		// IsPassed is set through results, which also loads _results before AddLevel below uses
 		// it.
 		this.IsPassed = true;
-		int num = GSApp.CalculateScores(distance, time, this.avgTime);
+		int points = GSApp.CalculateScores(distance, time, this.avgTime);
 		GSApp.Moneys += coins;
 		this.coins = coins;
 		// Stars are replaced only when more flags are set, not merged with earlier ones.
@@ -275,9 +275,9 @@ public class LevelInfo
 		{
 			this.BestTime = time;
 		}
-		if (num > this.BestPoints)
+		if (points > this.BestPoints)
 		{
-			this.BestPoints = num;
+			this.BestPoints = points;
 		}
 		this.IsClearVictory = (this.IsClearVictory || clearVictory);
 		GSApp.PlayingTimeIncrease(Convert.ToInt32(time));
@@ -295,6 +295,6 @@ public class LevelInfo
 		}
 		GSApp.UserProfile.ForceLevelChange();
 		Achievements.CheckAtLevelEnd();
-		return num;
+		return points;
 	}
 }

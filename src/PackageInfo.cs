@@ -35,10 +35,8 @@ public class PackageInfo
 
 	public void Initialize()
 	{
-		LevelInfo[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		foreach (LevelInfo levelInfo in this.levels)
 		{
-			LevelInfo levelInfo = array[i];
 			levelInfo.package = this;
 		}
 	}
@@ -96,10 +94,8 @@ public class PackageInfo
 
 	public void Clear()
 	{
-		LevelInfo[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		foreach (LevelInfo levelInfo in this.levels)
 		{
-			LevelInfo levelInfo = array[i];
 			levelInfo.Clear();
 		}
 		// Goes through the setter, which forces a package save.
@@ -108,25 +104,21 @@ public class PackageInfo
 
 	public int CalculateScores()
 	{
-		int num = 0;
-		LevelInfo[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		int points = 0;
+		foreach (LevelInfo levelInfo in this.levels)
 		{
-			LevelInfo levelInfo = array[i];
-			num += levelInfo.BestPoints;
+			points += levelInfo.BestPoints;
 		}
-		return num;
+		return points;
 	}
 
 	public int GetHighestScore()
 	{
-		int num = 0;
-		LevelInfo[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		int highest = 0;
+		foreach (LevelInfo levelInfo in this.levels)
 		{
-			LevelInfo levelInfo = array[i];
-			num = Mathf.Max(num, levelInfo.BestPoints);
+			highest = Mathf.Max(highest, levelInfo.BestPoints);
 		}
-		return num;
+		return highest;
 	}
 }

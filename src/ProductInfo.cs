@@ -64,10 +64,8 @@ public class ProductInfo : ScriptableObject
 
 	private void initialize()
 	{
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
 			packageInfo.Initialize();
 		}
 	}
@@ -76,10 +74,8 @@ public class ProductInfo : ScriptableObject
 	{
 		// Matching ignores case and outer spaces; an unknown ID throws rather than returning null.
 		packageID = packageID.ToLower().Trim();
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
 			if (packageInfo.packageID.ToLower().Trim() == packageID)
 			{
 				return packageInfo;
@@ -90,14 +86,10 @@ public class ProductInfo : ScriptableObject
 
 	public LevelInfo GetLevel(string sceneName)
 	{
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
-			LevelInfo[] levels = packageInfo.levels;
-			for (int j = 0; j < levels.Length; j++)
+			foreach (LevelInfo levelInfo in packageInfo.levels)
 			{
-				LevelInfo levelInfo = levels[j];
 				// Scene names must be unique across packages; the first match wins, and null means
 				// not found.
 				if (levelInfo.scene == sceneName)
@@ -111,10 +103,8 @@ public class ProductInfo : ScriptableObject
 
 	public void Clear()
 	{
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
 			packageInfo.Clear();
 		}
 		PlayerPrefs.Save();
@@ -122,40 +112,34 @@ public class ProductInfo : ScriptableObject
 
 	public int CalculateScores()
 	{
-		int num = 0;
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		int points = 0;
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
-			num += packageInfo.CalculateScores();
+			points += packageInfo.CalculateScores();
 		}
-		return num;
+		return points;
 	}
 
 	public int GetHighestScore()
 	{
-		int num = 0;
-		PackageInfo[] array = this.packages;
-		for (int i = 0; i < array.Length; i++)
+		int highest = 0;
+		foreach (PackageInfo packageInfo in this.packages)
 		{
-			PackageInfo packageInfo = array[i];
-			num = Mathf.Max(num, packageInfo.GetHighestScore());
+			highest = Mathf.Max(highest, packageInfo.GetHighestScore());
 		}
-		return num;
+		return highest;
 	}
 
 	public int LevelCounts
 	{
 		get
 		{
-			int num = 0;
-			PackageInfo[] array = this.packages;
-			for (int i = 0; i < array.Length; i++)
+			int count = 0;
+			foreach (PackageInfo packageInfo in this.packages)
 			{
-				PackageInfo packageInfo = array[i];
-				num += packageInfo.levels.Length;
+				count += packageInfo.levels.Length;
 			}
-			return num;
+			return count;
 		}
 	}
 
@@ -163,17 +147,15 @@ public class ProductInfo : ScriptableObject
 	{
 		get
 		{
-			int num = 0;
-			PackageInfo[] array = this.packages;
-			for (int i = 0; i < array.Length; i++)
+			int count = 0;
+			foreach (PackageInfo packageInfo in this.packages)
 			{
-				PackageInfo packageInfo = array[i];
 				if (packageInfo.useAllPacksUnlock)
 				{
-					num += packageInfo.levels.Length;
+					count += packageInfo.levels.Length;
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 
