@@ -104,16 +104,16 @@ public class GSCharacter : MonoBehaviour
 			}
 		}
 
-		SkinnedMeshRenderer mslef = GetComponent<SkinnedMeshRenderer>();
-		if(!mslef) {
-			mslef = gameObject.AddComponent<SkinnedMeshRenderer>();
-			mslef.useLightProbes = true;
+		SkinnedMeshRenderer meshRenderer = GetComponent<SkinnedMeshRenderer>();
+		if(!meshRenderer) {
+			meshRenderer = gameObject.AddComponent<SkinnedMeshRenderer>();
+			meshRenderer.useLightProbes = true;
 		}
-		mslef.sharedMesh = new Mesh();
-		mslef.rootBone = root;
-		mslef.sharedMesh.CombineMeshes(combiner.ToArray(), false, false);
-		mslef.bones = bns.ToArray();
-		mslef.materials = mats.ToArray();
+		meshRenderer.sharedMesh = new Mesh();
+		meshRenderer.rootBone = root;
+		meshRenderer.sharedMesh.CombineMeshes(combiner.ToArray(), false, false);
+		meshRenderer.bones = bns.ToArray();
+		meshRenderer.materials = mats.ToArray();
 
 		if(isShadow) {
 			if(Quality.Level == QualityLevels.Bad) {
@@ -125,7 +125,7 @@ public class GSCharacter : MonoBehaviour
 					mt.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 					mmats.Add(mt);
 				}
-				mslef.materials = mmats.ToArray();
+				meshRenderer.materials = mmats.ToArray();
 			}
 			else if(UserPrefs.Get(UserPrefs.Options.TransparentShadow)) {
 				Shader shader = Shader.Find("Vellatix/SimpleTransparent");
@@ -136,7 +136,7 @@ public class GSCharacter : MonoBehaviour
 					mt.color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 					mmats.Add(mt);
 				}
-				mslef.materials = mmats.ToArray();
+				meshRenderer.materials = mmats.ToArray();
 			}
 		}
 
@@ -145,8 +145,8 @@ public class GSCharacter : MonoBehaviour
 
 	void initializeBones()
 	{
-		foreach(Transform en in root.GetComponentsInChildren<Transform>()) {
-			bones.Add(en.gameObject.name, en);
+		foreach(Transform bone in root.GetComponentsInChildren<Transform>()) {
+			bones.Add(bone.gameObject.name, bone);
 		}
 	}
 
@@ -154,17 +154,17 @@ public class GSCharacter : MonoBehaviour
 	{
 		parts.Clear();
 
-		string[] par = config.Trim().Split('|');
+		string[] names = config.Trim().Split('|');
 
-		foreach(string entry in par) {
+		foreach(string entry in names) {
 			if(!string.IsNullOrEmpty(entry)) {
-				GameObject en = (GameObject) Resources.Load(string.Concat("Meshes/", entry));
-				if(en == null) {
+				GameObject prefab = (GameObject) Resources.Load(string.Concat("Meshes/", entry));
+				if(prefab == null) {
 					ReinitializeParts();
 					return;
 				}
-				GSRiderPart re = en.GetComponent<GSRiderPart>();
-				AddPart(re);
+				GSRiderPart part = prefab.GetComponent<GSRiderPart>();
+				AddPart(part);
 			}
 		}
 	}

@@ -81,8 +81,7 @@ public class GSEngine : MonoBehaviour
 			ratio2 = (time - start) / (end - start);
 		}
 		
-		float p = 0f;
-		p = (Mathf.Lerp(0.5f, 1f, ratio2) + 2f * pitch) / 3f;
+		float targetPitch = (Mathf.Lerp(0.5f, 1f, ratio2) + 2f * pitch) / 3f;
 
 		if(currentGear != newGear) {
 			clutchSource.Stop();
@@ -98,7 +97,7 @@ public class GSEngine : MonoBehaviour
 			engineSource.Play();
 		}
 		
-		engineSource.pitch = Mathf.Lerp(engineSource.pitch, p, Time.deltaTime * 2);
+		engineSource.pitch = Mathf.Lerp(engineSource.pitch, targetPitch, Time.deltaTime * 2);
 	}
 
 	IEnumerator checkGear()

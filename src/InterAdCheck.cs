@@ -51,9 +51,9 @@ public class InterAdCheck : MonoBehaviour {
 	{
        if( !pause )
         {
-			string serverAnswer = PlayerPrefs.GetString("CountryCode","XX");
+			string country = PlayerPrefs.GetString("CountryCode","XX");
 			
-			if(serverAnswer.Equals ("XX"))
+			if(country.Equals ("XX"))
 			{
 				print ("!!!!!!!!!!!!! no country try again");
 				StartCoroutine(countryDetection.Locate());

@@ -86,9 +86,9 @@ public class UILevelScores : MonoBehaviour {
   /// </summary>
   private void insertAt(List<GameObject> list, Transform buttonSource, int pos) {
     while (list.Count < pos) {
-      GameObject lo = new GameObject();
-      lo.transform.parent = grid.transform;
-      list.Add(lo);
+      GameObject blank = new GameObject();
+      blank.transform.parent = grid.transform;
+      list.Add(blank);
     }
     
     Transform t = buttonSource.Clone();

@@ -94,24 +94,24 @@ public class UIViberInvite : MonoBehaviour
 	private void FillFriendGrid()
 	{
 		this.grid.transform.Clear();
-		foreach (ViberUserInfo current in Viber.Friends)
+		foreach (ViberUserInfo friend in Viber.Friends)
 		{
 			// Only friends who do not yet have the app, and are past the wait period, are listed.
-			if (!current.AppInstalled)
+			if (!friend.AppInstalled)
 			{
-				if (this.CheckSendTimeout(current.RealId))
+				if (this.CheckSendTimeout(friend.RealId))
 				{
-					UIInviteView uIInviteView = this.viewSource.Clone<UIInviteView>();
-					uIInviteView.info = current;
-					uIInviteView.gameObject.name = current.Name;
-					uIInviteView.transform.parent = this.grid.transform;
-					uIInviteView.transform.localPosition = Vector3.zero;
-					uIInviteView.transform.localScale = Vector3.one;
-					uIInviteView.transform.localRotation = Quaternion.identity;
-					uIInviteView.UpdateItem();
-					if (this.friends != null && uIInviteView != null)
+					UIInviteView view = this.viewSource.Clone<UIInviteView>();
+					view.info = friend;
+					view.gameObject.name = friend.Name;
+					view.transform.parent = this.grid.transform;
+					view.transform.localPosition = Vector3.zero;
+					view.transform.localScale = Vector3.one;
+					view.transform.localRotation = Quaternion.identity;
+					view.UpdateItem();
+					if (this.friends != null && view != null)
 					{
-						this.friends.Add(uIInviteView);
+						this.friends.Add(view);
 					}
 				}
 			}
@@ -144,21 +144,21 @@ public class UIViberInvite : MonoBehaviour
 
 	public void OnSearchChange(string searchString)
 	{
-		foreach (UIInviteView current in this.friends)
+		foreach (UIInviteView view in this.friends)
 		{
 			// An empty search shows everyone; otherwise names are matched as substrings, ignoring
 			// case.
 			if (string.IsNullOrEmpty(searchString))
 			{
-				current.gameObject.SetActive(true);
+				view.gameObject.SetActive(true);
 			}
-			else if (current.info.Name.ToLower().Contains(searchString.ToLower()))
+			else if (view.info.Name.ToLower().Contains(searchString.ToLower()))
 			{
-				current.gameObject.SetActive(true);
+				view.gameObject.SetActive(true);
 			}
 			else
 			{
-				current.gameObject.SetActive(false);
+				view.gameObject.SetActive(false);
 			}
 		}
 		this.grid.Reposition();

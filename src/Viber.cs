@@ -289,11 +289,11 @@ public class Viber : ISocialGameNetwork, ISocialNetwork
                 else
                 if (FriendsIds != null && FriendsIds.Contains(id))
                  {
-                    var fr = Friends.Find(x => x.Id == id);
-                    if (fr != null)
+                    var friend = Friends.Find(x => x.Id == id);
+                    if (friend != null)
                     {
-                        if (!string.IsNullOrEmpty(fr.Photo))
-                            Server.GetMaterial(tex, string.Format(_vbPathAvatar, Friends.Find(x => x.Id == id).Photo), true);
+                        if (!string.IsNullOrEmpty(friend.Photo))
+                            Server.GetMaterial(tex, string.Format(_vbPathAvatar, friend.Photo), true);
                     }
                  }
                 else
